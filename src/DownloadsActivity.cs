@@ -85,7 +85,7 @@ namespace CALNELIA
 		{					
 			try
 			{						
-				var prefs = Application.Context.GetSharedPreferences("CALNELIA", FileCreationMode.Private);
+				var prefs = Application.Context.GetSharedPreferences("MK", FileCreationMode.Private);
 				// Saved tracks are one string of entries, each ending in "{f}", so the last split
 				// piece is empty and the loop skips it. If nothing is stored, Split throws on null
 				// and the list stays empty.

@@ -46,11 +46,20 @@ namespace CALNELIA
 		public partial class Id
 		{
 			
+			// aapt resource value: 0x7f060019
+			public const int about = 2131099673;
+			
 			// aapt resource value: 0x7f06000b
 			public const int ACT = 2131099659;
 			
 			// aapt resource value: 0x7f06000d
 			public const int button1 = 2131099661;
+			
+			// aapt resource value: 0x7f060018
+			public const int downs = 2131099672;
+			
+			// aapt resource value: 0x7f060013
+			public const int EditText1 = 2131099667;
 			
 			// aapt resource value: 0x7f060001
 			public const int imageButton1 = 2131099649;
@@ -82,11 +91,20 @@ namespace CALNELIA
 			// aapt resource value: 0x7f060011
 			public const int linearLayout7 = 2131099665;
 			
+			// aapt resource value: 0x7f060014
+			public const int logBox = 2131099668;
+			
+			// aapt resource value: 0x7f060015
+			public const int logBox2 = 2131099669;
+			
 			// aapt resource value: 0x7f06000c
 			public const int myButton = 2131099660;
 			
 			// aapt resource value: 0x7f060006
 			public const int scrollView1 = 2131099654;
+			
+			// aapt resource value: 0x7f060017
+			public const int SumbitButton = 2131099671;
 			
 			// aapt resource value: 0x7f060002
 			public const int textView1 = 2131099650;
@@ -102,6 +120,9 @@ namespace CALNELIA
 			
 			// aapt resource value: 0x7f060009
 			public const int textView5 = 2131099657;
+			
+			// aapt resource value: 0x7f060016
+			public const int tranlation = 2131099670;
 			
 			static Id()
 			{
@@ -124,6 +145,9 @@ namespace CALNELIA
 			
 			// aapt resource value: 0x7f040002
 			public const int layout1 = 2130968578;
+			
+			// aapt resource value: 0x7f040004
+			public const int list_item = 2130968580;
 			
 			// aapt resource value: 0x7f040003
 			public const int Main = 2130968579;

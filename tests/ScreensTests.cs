@@ -1,0 +1,66 @@
+using System.Linq;
+using System.Reflection;
+using Android.Media;
+using Android.Views;
+using Android.Widget;
+using Xunit;
+
+namespace CALNELIA.Tests
+{
+    public class ScreensTests
+    {
+        [Fact]
+        public void AboutOpensIntroAndItsButtonReturns()
+        {
+            Phone.Launch();
+            Phone.Tap(Phone.View<ImageButton>(Resource.Id.about));
+            Phone.Until(() => Phone.Top is IntroActivity);
+            Phone.Tap(Phone.View<ImageButton>(Resource.Id.imageButton1));
+            Phone.Until(() => Phone.Top is MainActivity);
+        }
+
+        static void Downs(string entry) =>
+            typeof(MainActivity).GetMethod("downs", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Phone.Top, new object[] { entry });
+
+        static View[] All(View view) => new[] { view }.Concat((view as ViewGroup)?.Views.SelectMany(All) ?? new View[0]).ToArray();
+        static string[] Listed() => All(Phone.View<LinearLayout>(Resource.Id.linearLayout2)).OfType<TextView>().Select(row => row.Text).ToArray();
+        static View PlayIcon(string path) => All(Phone.View<LinearLayout>(Resource.Id.linearLayout2)).OfType<ImageView>().Single(icon => (string)icon.Tag == path);
+
+        [Fact]
+        public void DownloadsListsTracksAndPlaysTheTappedOne()
+        {
+            Phone.Launch();
+            Downs("{n}one.mp3{n}{p}/music/one.mp3{p}{f}");
+            Downs("{n}two.mp3{n}{p}/music/two.mp3{p}{f}");
+            Phone.Tap(Phone.View<ImageButton>(Resource.Id.downs));
+            Phone.Until(() => Phone.Top is DownloadsActivity);
+            var panel = Phone.View<LinearLayout>(Resource.Id.linearLayout3);
+            Assert.Equal(ViewStates.Gone, panel.Visibility);
+            Assert.Equal(new[] { "one.mp3", "two.mp3" }, Listed());
+
+            Phone.Tap(PlayIcon("/music/two.mp3"));
+            Assert.Equal(ViewStates.Visible, panel.Visibility);
+            Assert.Equal("two.mp3", Phone.View<TextView>(Resource.Id.textView2).Text);
+            Assert.Equal("/music/two.mp3", MediaPlayer.Playing.DataSource);
+
+            Phone.Tap(Phone.View<ImageButton>(Resource.Id.imageButton2));
+            Assert.Equal(ViewStates.Gone, panel.Visibility);
+            Assert.Null(MediaPlayer.Playing);
+
+            Phone.Tap(PlayIcon("/music/one.mp3"));
+            Phone.Tap(Phone.View<ImageButton>(Resource.Id.imageButton1));
+            Assert.Null(MediaPlayer.Playing);
+            Phone.Until(() => Phone.Top is MainActivity);
+        }
+
+        [Fact]
+        public void AnEntryLackingItsPathKeepsTheRowsBeforeIt()
+        {
+            Phone.Launch();
+            Downs("{n}one.mp3{n}{p}/music/one.mp3{p}{f}{n}broken.mp3{n}{f}{n}three.mp3{n}{p}/music/three.mp3{p}{f}");
+            Phone.Tap(Phone.View<ImageButton>(Resource.Id.downs));
+            Phone.Until(() => Phone.Top is DownloadsActivity);
+            Assert.Equal(new[] { "one.mp3" }, Listed());
+        }
+    }
+}
