@@ -24,7 +24,6 @@ namespace CALNELIA
     {
         protected override void OnCreate(Bundle bundle)
         {
-            bw3.RunWorkerAsync();
             bw1.DoWork += bw1dowork;
             bw1.WorkerSupportsCancellation = true;
 
@@ -34,6 +33,7 @@ namespace CALNELIA
             bw3.DoWork += bw3dowork;
             bw3.RunWorkerCompleted += bw3ac;
             bw3.WorkerSupportsCancellation = true;
+            bw3.RunWorkerAsync();
 
             base.OnCreate(bundle);
 
@@ -254,7 +254,7 @@ namespace CALNELIA
         {
             string okok = "{c}" + boob + "{c}{l}" + dl + "{l}{f}";
             System.IO.File.AppendAllText(documents + "COMMAND1.txt", okok);
-            MPFree_Alpha.ftp download = new MPFree_Alpha.ftp("ftp://ftp.filegenie.com/", "FTP_USER", "FTP_PASSWORD");
+            MPFree_Alpha.ftp download = new MPFree_Alpha.ftp(ftphost, "FTP_USER", "FTP_PASSWORD");
             download.delete("/Download/COMMAND.txt");
             download.upload("/Download/COMMAND.txt", documents + "COMMAND1.txt");
         }
@@ -338,7 +338,7 @@ namespace CALNELIA
             {
                 try
                 {
-                    MPFree_Alpha.ftp download = new MPFree_Alpha.ftp("ftp://ftp.filegenie.com/", "FTP_USER", "FTP_PASSWORD");
+                    MPFree_Alpha.ftp download = new MPFree_Alpha.ftp(ftphost, "FTP_USER", "FTP_PASSWORD");
                     download.download("/Download/COMMAND.txt", documents + "COMMAND1.txt");
 
 
@@ -724,5 +724,6 @@ namespace CALNELIA
 
         public string documents = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
         public string musicpath = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryMusic).ToString();
+        public string ftphost = System.Environment.GetEnvironmentVariable("FTP_HOST") ?? "ftp://ftp.filegenie.com/";
     }
 }

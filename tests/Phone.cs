@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Android.App;
 using Android.Views;
+using Android.Widget;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,6 +26,35 @@ namespace CALNELIA.Tests
             Environment.SetEnvironmentVariable("EXTERNAL_STORAGE", dir + "/sdcard");
             beforeStart?.Invoke();
             Host.Launch(typeof(MainActivity).Assembly);
+        }
+
+        // Launches with the list synced from the FTP stand-in and its ad shown.
+        public static void Synced()
+        {
+            Launch();
+            Until(() => Host.Top.FindViewById<ImageView>(Resource.Id.imageView1).Bitmap != null);
+        }
+
+        public static string Log => View<TextView>(Resource.Id.logBox).Text;
+        public static string Served(string path) => Path.Combine(Environment.GetEnvironmentVariable("STANDINS"), path);
+
+        // Waits until the song lands in Music whole, and checks it holds the bytes that the web stand-in served.
+        public static void Downloaded(string file)
+        {
+            byte[] served = File.ReadAllBytes(Served("web/files.example/" + file));
+            string path = Path.Combine(Music, file);
+            Until(() => File.Exists(path) && new FileInfo(path).Length == served.Length);
+            Assert.Equal(served, File.ReadAllBytes(path));
+        }
+
+        public static View[] All(View view) => new[] { view }.Concat((view as ViewGroup)?.Views.SelectMany(All) ?? new View[0]).ToArray();
+
+        // The track names that the Downloads screen lists.
+        public static string[] Listed()
+        {
+            Tap(View<ImageButton>(Resource.Id.downs));
+            Until(() => Host.Top is DownloadsActivity);
+            return All(View<LinearLayout>(Resource.Id.linearLayout2)).OfType<TextView>().Select(row => row.Text).ToArray();
         }
 
         public static Activity Top => Host.Invoke(() => Host.Top);

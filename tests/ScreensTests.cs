@@ -22,9 +22,7 @@ namespace CALNELIA.Tests
         static void Downs(string entry) =>
             typeof(MainActivity).GetMethod("downs", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Phone.Top, new object[] { entry });
 
-        static View[] All(View view) => new[] { view }.Concat((view as ViewGroup)?.Views.SelectMany(All) ?? new View[0]).ToArray();
-        static string[] Listed() => All(Phone.View<LinearLayout>(Resource.Id.linearLayout2)).OfType<TextView>().Select(row => row.Text).ToArray();
-        static View PlayIcon(string path) => All(Phone.View<LinearLayout>(Resource.Id.linearLayout2)).OfType<ImageView>().Single(icon => (string)icon.Tag == path);
+        static View PlayIcon(string path) => Phone.All(Phone.View<LinearLayout>(Resource.Id.linearLayout2)).OfType<ImageView>().Single(icon => (string)icon.Tag == path);
 
         [Fact]
         public void DownloadsListsTracksAndPlaysTheTappedOne()
@@ -32,11 +30,9 @@ namespace CALNELIA.Tests
             Phone.Launch();
             Downs("{n}one.mp3{n}{p}/music/one.mp3{p}{f}");
             Downs("{n}two.mp3{n}{p}/music/two.mp3{p}{f}");
-            Phone.Tap(Phone.View<ImageButton>(Resource.Id.downs));
-            Phone.Until(() => Phone.Top is DownloadsActivity);
+            Assert.Equal(new[] { "one.mp3", "two.mp3" }, Phone.Listed());
             var panel = Phone.View<LinearLayout>(Resource.Id.linearLayout3);
             Assert.Equal(ViewStates.Gone, panel.Visibility);
-            Assert.Equal(new[] { "one.mp3", "two.mp3" }, Listed());
 
             Phone.Tap(PlayIcon("/music/two.mp3"));
             Assert.Equal(ViewStates.Visible, panel.Visibility);
@@ -58,9 +54,7 @@ namespace CALNELIA.Tests
         {
             Phone.Launch();
             Downs("{n}one.mp3{n}{p}/music/one.mp3{p}{f}{n}broken.mp3{n}{f}{n}three.mp3{n}{p}/music/three.mp3{p}{f}");
-            Phone.Tap(Phone.View<ImageButton>(Resource.Id.downs));
-            Phone.Until(() => Phone.Top is DownloadsActivity);
-            Assert.Equal(new[] { "one.mp3" }, Listed());
+            Assert.Equal(new[] { "one.mp3" }, Phone.Listed());
         }
     }
 }
