@@ -596,6 +596,7 @@ namespace CALNELIA
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(ProgressChanged);
                 webClient.DownloadDataCompleted += (object s, System.Net.DownloadDataCompletedEventArgs e) =>
                 {
+                    isdownloadbusy = false;
                     AutoCompleteTextView info = FindViewById<AutoCompleteTextView>(Resource.Id.EditText1);
                     Button button = FindViewById<Button>(Resource.Id.SumbitButton);
                     btlog("یا بخت یا اقبال");

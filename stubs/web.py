@@ -1,8 +1,8 @@
 # Stand-in for the web: an HTTP proxy on 127.0.0.1 that the app reaches through http_proxy. For
 # www.bing.com/search it searches the .html pages under its root for the query's words and answers a results
 # page; any other http://HOST/PATH it serves from ROOT/HOST/PATH. The big .mp3 files that the pages link and
-# the root lacks are made at start.
-import os, re, sys
+# the root lacks are made at start. It sends at a network's pace: 64 KB each 40 ms.
+import os, re, sys, time
 from http.server import ThreadingHTTPServer, BaseHTTPRequestHandler
 from urllib.parse import urlsplit, parse_qs, quote, unquote
 
@@ -42,7 +42,9 @@ class Proxy(BaseHTTPRequestHandler):
         self.send_response(200)
         self.send_header("Content-Length", str(len(body)))
         self.end_headers()
-        self.wfile.write(body)
+        for start in range(0, len(body), 65536):
+            time.sleep(0.04)
+            self.wfile.write(body[start:start + 65536])
 
     def log_message(self, format, *args):
         sys.stderr.write(unquote(format % args) + "\n")

@@ -28,11 +28,25 @@ namespace CALNELIA.Tests
             Host.Launch(typeof(MainActivity).Assembly);
         }
 
-        // Launches with the list synced from the FTP stand-in and its ad shown.
+        static string seed;
+
+        // Launches with the list synced from the FTP stand-in, as it was when the stand-ins started, and its ad shown.
         public static void Synced()
         {
+            string list = Served("ftp/Download/COMMAND.txt");
+            seed ??= File.ReadAllText(list);
+            File.WriteAllText(list, seed);
             Launch();
             Until(() => Host.Top.FindViewById<ImageView>(Resource.Id.imageView1).Bitmap != null);
+        }
+
+        // Types the name in the field once it is enabled again, and taps the button.
+        public static void Search(string name)
+        {
+            var field = View<AutoCompleteTextView>(Resource.Id.EditText1);
+            Until(() => field.Enabled);
+            Host.Invoke(() => field.Text = name);
+            Tap(View<Button>(Resource.Id.SumbitButton));
         }
 
         public static string Log => View<TextView>(Resource.Id.logBox).Text;
@@ -67,7 +81,7 @@ namespace CALNELIA.Tests
             while (!Host.Invoke(shown))
             {
                 Assert.True(DateTime.Now < end, "the screen never showed what was awaited");
-                Thread.Sleep(50);
+                Thread.Sleep(10);
             }
         }
     }

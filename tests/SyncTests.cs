@@ -36,8 +36,7 @@ namespace CALNELIA.Tests
         public void AKnownSongDownloadsFromItsLinkInTheList()
         {
             Phone.Synced();
-            Phone.View<AutoCompleteTextView>(Resource.Id.EditText1).Text = "Old Road";
-            Phone.Tap(Phone.View<Button>(Resource.Id.SumbitButton));
+            Phone.Search("Old Road");
             Phone.Until(() => Phone.Log == Done);
             Phone.Downloaded("old-road.mp3");
             Assert.Equal(new[] { "old-road.mp3" }, Phone.Listed());
