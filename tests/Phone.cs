@@ -14,15 +14,13 @@ namespace CALNELIA.Tests
     // Drives the app on the stand-in phone as a person would, with a fresh data folder and storage each launch.
     static class Phone
     {
-        public static string Home, Music;
+        public static string Music;
 
         public static void Launch(Action beforeStart = null)
         {
             string dir = Directory.CreateTempSubdirectory("phone").FullName;
-            Home = dir + "/home/";
             Music = dir + "/sdcard/Music";
-            Directory.CreateDirectory(Home);
-            Environment.SetEnvironmentVariable("HOME", Home);
+            Environment.SetEnvironmentVariable("HOME", dir + "/home/");
             Environment.SetEnvironmentVariable("EXTERNAL_STORAGE", dir + "/sdcard");
             beforeStart?.Invoke();
             Host.Launch(typeof(MainActivity).Assembly);
