@@ -114,7 +114,7 @@ namespace CALNELIA
                             tbbb = info.Text;
                             don = true;
                             bw2.CancelAsync();
-                            bw1.RunWorkerAsync();
+                            if (!bw1.IsBusy) bw1.RunWorkerAsync();
                         }
                         else
                         {
@@ -131,7 +131,7 @@ namespace CALNELIA
                             }
                             else
                             {
-                                dl = koll.Split(seperator4, StringSplitOptions.None)[tim + 1];
+                                dl = koll.Split(seperator4, StringSplitOptions.None).ElementAtOrDefault(tim + 1);
                                 download2();
                             }
                         }
@@ -305,9 +305,6 @@ namespace CALNELIA
                                     catch
                                     {
                                         done2 = false;
-                                        bt++;
-                                        bw2.RunWorkerAsync();
-                                        bw2.CancelAsync();
                                         e.Cancel = true;
                                     }
                                 }
@@ -361,7 +358,7 @@ namespace CALNELIA
             ra = 0;
             source2 = "";
             dl = "";
-            dss.Equals("");
+            dss = new string[] { "" };
             bw1.RunWorkerAsync();
         }
         private void second()
@@ -382,7 +379,7 @@ namespace CALNELIA
                         string[] ext;
                         ext = new string[] { "" };
                         string[] splitterR = source2.Split(likeA1, StringSplitOptions.None);
-                        while (chorto < splitterR.Length)
+                        while (chorto < splitterR.Length && !done)
                         {
                             if (!done)
                             {
@@ -399,7 +396,7 @@ namespace CALNELIA
                                 chorto++;
                             }
                         }
-                        while (m < ext.Length)
+                        while (m < ext.Length && !done)
                         {
                             if (!done)
                             {
@@ -407,7 +404,7 @@ namespace CALNELIA
                                 {
                                     log("همسان سازی داده ها");
                                     WebClient webClient = new WebClient();
-                                    webClient.OpenRead(ext[m]);
+                                    webClient.OpenRead(ext[m]).Close();
                                     Int64 bytes_total = Convert.ToInt64(webClient.ResponseHeaders["Content-Length"]);
                                     if (bytes_total > 3000000)
                                     {
@@ -495,7 +492,7 @@ namespace CALNELIA
             done2 = false;
             ra = 0;
             source2 = "";
-            dss.Equals("");
+            dss = new string[] { "" };
             string baba = "http://www.bing.com/search?q=" + tbbb + "+" + dt + oo + "&FORM=PERE";
             WebRequest webRequest = WebRequest.Create(baba);
             webRequest.Method = "GET";
@@ -509,10 +506,10 @@ namespace CALNELIA
             }
             catch
             {
-                Button button = FindViewById<Button>(Resource.Id.SumbitButton);
                 log("مطمئنی که به اینترنت وصلی؟");
-                button.Text = "بگرد";
+                btlog("بگرد");
                 ihc = false;
+                return;
             }
             string all = "";
             string[] likeA = { "<a" };
@@ -592,7 +589,6 @@ namespace CALNELIA
                 isdownloadbusy = true;
                 webClient = new WebClient();
                 System.Uri uri2 = new System.Uri(dl);
-                webClient.DownloadDataAsync(uri2);
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(ProgressChanged);
                 webClient.DownloadDataCompleted += (object s, System.Net.DownloadDataCompletedEventArgs e) =>
                 {
@@ -672,6 +668,7 @@ namespace CALNELIA
                         log2("");
                     }
                 };
+                webClient.DownloadDataAsync(uri2);
             }
             catch
             {

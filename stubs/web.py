@@ -42,9 +42,12 @@ class Proxy(BaseHTTPRequestHandler):
         self.send_response(200)
         self.send_header("Content-Length", str(len(body)))
         self.end_headers()
-        for start in range(0, len(body), 65536):
-            time.sleep(0.04)
-            self.wfile.write(body[start:start + 65536])
+        try:
+            for start in range(0, len(body), 65536):
+                time.sleep(0.04)
+                self.wfile.write(body[start:start + 65536])
+        except ConnectionError:
+            pass  # the client closed the stream after reading what it needed, as after its headers
 
     def log_message(self, format, *args):
         sys.stderr.write(unquote(format % args) + "\n")

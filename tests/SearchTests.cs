@@ -57,6 +57,16 @@ namespace CALNELIA.Tests
         }
 
         [Fact]
+        public void SearchingAgainRightAfterACancelDownloads()
+        {
+            Phone.Synced();
+            Phone.Search("Silver River");
+            Phone.Tap(Phone.View<Button>(Resource.Id.SumbitButton));
+            Phone.Search("Silver River");
+            Phone.Downloaded("silver-river.mp3");
+        }
+
+        [Fact]
         public void CancelDuringADownloadWritesNoFile()
         {
             Phone.Synced();

@@ -23,13 +23,15 @@ namespace CALNELIA.Tests
         }
 
         [Fact]
-        public void SyncWithTheServerDownIsLogged()
+        public void SyncWithTheServerDownIsLoggedAndRandomLogsADownloadProblem()
         {
             string served = Environment.GetEnvironmentVariable("FTP_HOST");
             Phone.Launch(() => Environment.SetEnvironmentVariable("FTP_HOST", "ftp://127.0.0.1:1/"));
             Environment.SetEnvironmentVariable("FTP_HOST", served);
             Phone.Until(() => Phone.Log == "در همسان سازی داده ها مشکل به وجود آمد");
             Assert.Null(Phone.View<AutoCompleteTextView>(Resource.Id.EditText1).Adapter);
+            Phone.Tap(Phone.View<Button>(Resource.Id.SumbitButton));
+            Assert.Equal("یه مشکلی در بارگیری هست", Phone.Log);
         }
 
         [Fact]
