@@ -33,11 +33,11 @@ namespace CALNELIA
             bw3.DoWork += bw3dowork;
             bw3.RunWorkerCompleted += bw3ac;
             bw3.WorkerSupportsCancellation = true;
-            bw3.RunWorkerAsync();
 
             base.OnCreate(bundle);
 
             SetContentView(Resource.Layout.Main);
+            bw3.RunWorkerAsync();
 
             AutoCompleteTextView info = FindViewById<AutoCompleteTextView>(Resource.Id.EditText1);
             TextView box = FindViewById<TextView>(Resource.Id.logBox);
@@ -261,7 +261,7 @@ namespace CALNELIA
         private void bw3ac(object sender, RunWorkerCompletedEventArgs e)
         {
             Button button = FindViewById<Button>(Resource.Id.SumbitButton);
-            log("همسان سازی موفقیت آمیز بود");
+            if (!e.Cancelled) log("همسان سازی موفقیت آمیز بود");
             RunOnUiThread(() =>
              {
                  button.Enabled = true;
@@ -343,6 +343,7 @@ namespace CALNELIA
                 catch
                 {
                     log("اینترنت به ما وصل نیست.");
+                    e.Cancel = true;
                 }
             }
         }
@@ -585,7 +586,6 @@ namespace CALNELIA
                 fileName = System.IO.Path.GetFileName(uri.LocalPath);
                 string fileName2 = fileName;
                 string localPath = System.IO.Path.Combine(musicpath, fileName2);
-                downs("{n}" + fileName + "{n}{p}" + localPath + "{p}{f}");
                 isdownloadbusy = true;
                 webClient = new WebClient();
                 System.Uri uri2 = new System.Uri(dl);
@@ -631,6 +631,7 @@ namespace CALNELIA
                             log2("");
                             byte[] buffer = e.Result;
                             System.IO.File.WriteAllBytes(localPath, buffer);
+                            downs("{n}" + fileName2 + "{n}{p}" + localPath + "{p}{f}");
                         }
                         catch
                         {

@@ -67,13 +67,14 @@ namespace CALNELIA.Tests
         }
 
         [Fact]
-        public void CancelDuringADownloadWritesNoFile()
+        public void CancelDuringADownloadWritesAndListsNoFile()
         {
             Phone.Synced();
             Phone.Search("Old Road");
             Phone.Until(() => Phone.View<TextView>(Resource.Id.logBox2).Text.EndsWith("%"));
             CancelResetsTheScreen("بارگیری متوقف شد");
             Assert.Empty(Directory.GetFiles(Phone.Music));
+            Assert.Empty(Phone.Listed());
         }
     }
 }

@@ -35,6 +35,20 @@ namespace CALNELIA.Tests
         }
 
         [Fact]
+        public void SyncWithTheServerDownAndAnOldListSaysTheInternetIsOut()
+        {
+            string served = Environment.GetEnvironmentVariable("FTP_HOST");
+            Phone.Launch(() =>
+            {
+                File.Copy(Phone.Served("ftp/Download/COMMAND.txt"), Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create) + "COMMAND1.txt");
+                Environment.SetEnvironmentVariable("FTP_HOST", "ftp://127.0.0.1:1/");
+            });
+            Environment.SetEnvironmentVariable("FTP_HOST", served);
+            Phone.Until(() => Phone.View<Button>(Resource.Id.SumbitButton).Enabled);
+            Assert.Equal("اینترنت به ما وصل نیست.", Phone.Log);
+        }
+
+        [Fact]
         public void AKnownSongDownloadsFromItsLinkInTheList()
         {
             Phone.Synced();
