@@ -26,6 +26,14 @@ namespace CALNELIA.Tests
             Host.Launch(typeof(MainActivity).Assembly);
         }
 
+        // Launches with the FTP server out of reach; beforeStart runs first, with the new data folder in place.
+        public static void LaunchWithTheServerDown(Action beforeStart = null)
+        {
+            string served = Environment.GetEnvironmentVariable("FTP_HOST");
+            Launch(() => { beforeStart?.Invoke(); Environment.SetEnvironmentVariable("FTP_HOST", "ftp://127.0.0.1:1/"); });
+            Environment.SetEnvironmentVariable("FTP_HOST", served);
+        }
+
         static string seed;
 
         // Launches with the list synced from the FTP stand-in, as it was when the stand-ins started, and its ad shown.

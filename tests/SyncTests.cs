@@ -25,9 +25,7 @@ namespace CALNELIA.Tests
         [Fact]
         public void SyncWithTheServerDownIsLoggedAndRandomLogsADownloadProblem()
         {
-            string served = Environment.GetEnvironmentVariable("FTP_HOST");
-            Phone.Launch(() => Environment.SetEnvironmentVariable("FTP_HOST", "ftp://127.0.0.1:1/"));
-            Environment.SetEnvironmentVariable("FTP_HOST", served);
+            Phone.LaunchWithTheServerDown();
             Phone.Until(() => Phone.Log == "در همسان سازی داده ها مشکل به وجود آمد");
             Assert.Null(Phone.View<AutoCompleteTextView>(Resource.Id.EditText1).Adapter);
             Phone.Tap(Phone.View<Button>(Resource.Id.SumbitButton));
@@ -37,13 +35,7 @@ namespace CALNELIA.Tests
         [Fact]
         public void SyncWithTheServerDownAndAnOldListSaysTheInternetIsOut()
         {
-            string served = Environment.GetEnvironmentVariable("FTP_HOST");
-            Phone.Launch(() =>
-            {
-                File.Copy(Phone.Served("ftp/Download/COMMAND.txt"), Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create) + "COMMAND1.txt");
-                Environment.SetEnvironmentVariable("FTP_HOST", "ftp://127.0.0.1:1/");
-            });
-            Environment.SetEnvironmentVariable("FTP_HOST", served);
+            Phone.LaunchWithTheServerDown(() => File.Copy(Phone.Served("ftp/Download/COMMAND.txt"), Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create) + "COMMAND1.txt"));
             Phone.Until(() => Phone.View<Button>(Resource.Id.SumbitButton).Enabled);
             Assert.Equal("اینترنت به ما وصل نیست.", Phone.Log);
         }
