@@ -40,8 +40,6 @@ namespace CALNELIA
             bw3.RunWorkerAsync();
 
             AutoCompleteTextView info = FindViewById<AutoCompleteTextView>(Resource.Id.EditText1);
-            TextView box = FindViewById<TextView>(Resource.Id.logBox);
-            TextView box2 = FindViewById<TextView>(Resource.Id.logBox2);
             Button button1 = FindViewById<Button>(Resource.Id.tranlation);
             Button button = FindViewById<Button>(Resource.Id.SumbitButton);
             ImageButton downloadbutton = FindViewById<ImageButton>(Resource.Id.downs);
@@ -209,8 +207,7 @@ namespace CALNELIA
                 string[] ok = koll.Split(likeC1, StringSplitOptions.None);
                 for (int i = 0; i < ok.Length - 1; i++)
                 {
-                    string w = ok[i];
-                    string[] ab = w.Split(likeE, StringSplitOptions.None);
+                    string[] ab = ok[i].Split(likeE, StringSplitOptions.None);
                     dss2.Add(ab[1]);
                 }
 
@@ -376,7 +373,6 @@ namespace CALNELIA
                         char[] yek = { '\"' };
                         int chorto = 1;
                         int m = 1;
-                        string bigGay = "";
                         string[] ext;
                         ext = new string[] { "" };
                         string[] splitterR = source2.Split(likeA1, StringSplitOptions.None);
@@ -410,7 +406,6 @@ namespace CALNELIA
                                     if (bytes_total > 3000000)
                                     {
                                         log("در حال بارگیری");
-                                        bigGay += ext[m];
                                         dl = ext[m];
                                         m = ext.Length;
                                         chorto = splitterR.Length;
@@ -443,9 +438,7 @@ namespace CALNELIA
             try
             {
                 ISharedPreferences getPreferences = Android.App.Application.Context.GetSharedPreferences("MK", FileCreationMode.Private);
-                string starz = getPreferences.GetString("downs3", null);
-
-                dhshsgagdy = starz;
+                dhshsgagdy = getPreferences.GetString("downs3", null);
 
             }
             catch
@@ -472,9 +465,8 @@ namespace CALNELIA
         }
         private void log2(string logo2)
         {
-            string logo = logo2;
             TextView tv = FindViewById<TextView>(Resource.Id.logBox2);
-            RunOnUiThread(() => { tv.Text = logo2; ; });
+            RunOnUiThread(() => { tv.Text = logo2; });
         }
         private bool first = true;
         private void bw1dowork(object sender, DoWorkEventArgs e)
@@ -588,13 +580,11 @@ namespace CALNELIA
                 string localPath = System.IO.Path.Combine(musicpath, fileName2);
                 isdownloadbusy = true;
                 webClient = new WebClient();
-                System.Uri uri2 = new System.Uri(dl);
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(ProgressChanged);
                 webClient.DownloadDataCompleted += (object s, System.Net.DownloadDataCompletedEventArgs e) =>
                 {
                     isdownloadbusy = false;
                     AutoCompleteTextView info = FindViewById<AutoCompleteTextView>(Resource.Id.EditText1);
-                    Button button = FindViewById<Button>(Resource.Id.SumbitButton);
                     btlog("یا بخت یا اقبال");
                     RunOnUiThread(() => { info.Enabled = true; });
                     RunOnUiThread(() => { info.Text = ""; });
@@ -669,7 +659,7 @@ namespace CALNELIA
                         log2("");
                     }
                 };
-                webClient.DownloadDataAsync(uri2);
+                webClient.DownloadDataAsync(uri);
             }
             catch
             {
@@ -687,8 +677,7 @@ namespace CALNELIA
             {
                 if (ol[i].Contains(tbbb))
                 {
-                    string w = ol[i];
-                    string[] ab = w.Split(like2, StringSplitOptions.None);
+                    string[] ab = ol[i].Split(like2, StringSplitOptions.None);
                     if (ab[1] != "")
                     {
                         log2(dl);
