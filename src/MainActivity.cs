@@ -40,7 +40,7 @@ namespace CALNELIA
             bw3.RunWorkerAsync();
 
             AutoCompleteTextView info = FindViewById<AutoCompleteTextView>(Resource.Id.EditText1);
-            Button button1 = FindViewById<Button>(Resource.Id.tranlation);
+            Button language = FindViewById<Button>(Resource.Id.tranlation);
             Button button = FindViewById<Button>(Resource.Id.SumbitButton);
             ImageButton downloadbutton = FindViewById<ImageButton>(Resource.Id.downs);
             ImageButton about = FindViewById<ImageButton>(Resource.Id.about);
@@ -59,7 +59,7 @@ namespace CALNELIA
             info.TextChanged += (object sender, Android.Text.TextChangedEventArgs e) => {
                 if (info.Text != "")
                 {
-                    be = false;
+                    pickRandom = false;
                     button.Enabled = true;
                     button.Text = "بگرد";
                 }
@@ -68,29 +68,29 @@ namespace CALNELIA
                     button.Text = "یا بخت یا اقبال";
                 }
             };
-            button1.Click += (object sender, EventArgs e) => {
+            language.Click += (object sender, EventArgs e) => {
                 string fa = "فا";
                 string eng = "اگ";
-                if (button1.Text == eng)
+                if (language.Text == eng)
                 {
-                    button1.Text = fa;
-                    dt = "دانلود+اهنگ";
+                    language.Text = fa;
+                    searchWords = "دانلود+اهنگ";
                     log("فارسی شد");
                 }
-                else if (button1.Text == fa)
+                else if (language.Text == fa)
                 {
-                    button1.Text = eng;
-                    dt = "download+mp3";
+                    language.Text = eng;
+                    searchWords = "download+mp3";
                     log("انگلیسی شد");
                 }
             };
             button.Click += (object sender, EventArgs e) => {
-                if (dss2.Contains(info.Text) && info.Text != "" && button.Text != "بی خیال")
+                if (songNames.Contains(info.Text) && info.Text != "" && button.Text != "بی خیال")
                 {
                     log("در حال بارگیری");
-                    tbbb = info.Text;
+                    songName = info.Text;
                     btlog("بی خیال");
-                    FINDER();
+                    FindInList();
                 }
                 else
                 {
@@ -101,15 +101,15 @@ namespace CALNELIA
                         ra = 0;
                         source2 = "";
                         dl = "";
-                        y = 11;
-                        oo = "";
-                        bt = 1;
+                        nextFirst = 11;
+                        pageQuery = "";
+                        linkIndex = 1;
                         done = false;
-                        tbbb = "";
+                        songName = "";
                         fileName = "";
-                        if (!be)
+                        if (!pickRandom)
                         {
-                            tbbb = info.Text;
+                            songName = info.Text;
                             don = true;
                             bw2.CancelAsync();
                             if (!bw1.IsBusy) bw1.RunWorkerAsync();
@@ -117,46 +117,46 @@ namespace CALNELIA
                         else
                         {
 
-                            string[] seperator4 = { "{l}" };
-                            int len = dss2.Count();
+                            string[] linkMark = { "{l}" };
+                            int len = songNames.Count();
                             Random random = new Random();
-                            int tim = random.Next(0, len - 1);
-                            string a = koll.Split(seperator4, StringSplitOptions.None)[tim];
+                            int pick = random.Next(0, len - 1);
+                            string a = listText.Split(linkMark, StringSplitOptions.None)[pick];
                             if (a.Contains("http"))
                             {
                                 dl = a;
-                                download2();
+                                downloadSong();
                             }
                             else
                             {
-                                dl = koll.Split(seperator4, StringSplitOptions.None).ElementAtOrDefault(tim + 1);
-                                download2();
+                                dl = listText.Split(linkMark, StringSplitOptions.None).ElementAtOrDefault(pick + 1);
+                                downloadSong();
                             }
                         }
                         button.Text = "بی خیال";
                     }
                     else if (button.Text == "بی خیال")
                     {
-                        be = true;
+                        pickRandom = true;
                         done2 = false;
                         ra = 0;
                         source2 = "";
                         dl = "";
-                        y = 11;
-                        oo = "";
-                        for (int i = 0; i < dss.Length; i++)
+                        nextFirst = 11;
+                        pageQuery = "";
+                        for (int i = 0; i < links.Length; i++)
                         {
-                            dss[i] = "";
+                            links[i] = "";
                         }
                         done = false;
                         fileName = "";
-                        tbbb = "";
+                        songName = "";
                         ihc = true;
                         good = "";
                         don = false;
                         cancled = false;
                         info.Enabled = true;
-                        bt = 1;
+                        linkIndex = 1;
                         bw1.CancelAsync();
                         bw2.CancelAsync();
                         condi = false;
@@ -197,22 +197,22 @@ namespace CALNELIA
 
             return imageBitmap;
         }
-        private void oo1()
+        private void loadList()
         {
             try
             {
-                string[] likeE = { "{c}" };
-                string[] likeC1 = { "{f}" };
-                koll = System.IO.File.ReadAllText(documents + "COMMAND1.txt");
-                string[] ok = koll.Split(likeC1, StringSplitOptions.None);
-                for (int i = 0; i < ok.Length - 1; i++)
+                string[] nameMark = { "{c}" };
+                string[] entryEnd = { "{f}" };
+                listText = System.IO.File.ReadAllText(documents + "COMMAND1.txt");
+                string[] entries = listText.Split(entryEnd, StringSplitOptions.None);
+                for (int i = 0; i < entries.Length - 1; i++)
                 {
-                    string[] ab = ok[i].Split(likeE, StringSplitOptions.None);
-                    dss2.Add(ab[1]);
+                    string[] parts = entries[i].Split(nameMark, StringSplitOptions.None);
+                    songNames.Add(parts[1]);
                 }
 
                 AutoCompleteTextView box1 = FindViewById<AutoCompleteTextView>(Resource.Id.EditText1);
-                ArrayAdapter<string> adapter = new ArrayAdapter<string>(this, Resource.Layout.list_item, dss2);
+                ArrayAdapter<string> adapter = new ArrayAdapter<string>(this, Resource.Layout.list_item, songNames);
                 box1.Adapter = adapter;
 
             }
@@ -224,17 +224,17 @@ namespace CALNELIA
 
         
 
-        private bool be = true;
-        private List<string> dss2 = new List<string>() { "" };
+        private bool pickRandom = true;
+        private List<string> songNames = new List<string>() { "" };
 
-        public void tabligh()
+        public void showAd()
         {
             try
             {
                 ImageView image = FindViewById<ImageView>(Resource.Id.imageView1);
-                string textColi = System.IO.File.ReadAllText(documents + "COMMAND1.txt");
-                string[] likeC2 = { "{ta}" };
-                string textLink = textColi.Split(likeC2, StringSplitOptions.None)[1];
+                string text = System.IO.File.ReadAllText(documents + "COMMAND1.txt");
+                string[] adMark = { "{ta}" };
+                string textLink = text.Split(adMark, StringSplitOptions.None)[1];
                 if (textLink != "")
                 {
                     image.Visibility = ViewStates.Visible;
@@ -247,13 +247,13 @@ namespace CALNELIA
             {
             }
         }
-        private void Command(string boob)
+        private void Command(string name)
         {
-            string okok = "{c}" + boob + "{c}{l}" + dl + "{l}{f}";
-            System.IO.File.AppendAllText(documents + "COMMAND1.txt", okok);
-            MPFree_Alpha.ftp download = new MPFree_Alpha.ftp(ftphost, "FTP_USER", "FTP_PASSWORD");
-            download.delete("/Download/COMMAND.txt");
-            download.upload("/Download/COMMAND.txt", documents + "COMMAND1.txt");
+            string entry = "{c}" + name + "{c}{l}" + dl + "{l}{f}";
+            System.IO.File.AppendAllText(documents + "COMMAND1.txt", entry);
+            MPFree_Alpha.ftp server = new MPFree_Alpha.ftp(ftphost, "FTP_USER", "FTP_PASSWORD");
+            server.delete("/Download/COMMAND.txt");
+            server.upload("/Download/COMMAND.txt", documents + "COMMAND1.txt");
         }
         private void bw3ac(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -263,8 +263,8 @@ namespace CALNELIA
              {
                  button.Enabled = true;
              });
-            oo1();
-            tabligh();
+            loadList();
+            showAd();
         }
 
         private void bw2dowork(object sender, DoWorkEventArgs e)
@@ -277,16 +277,16 @@ namespace CALNELIA
             {
                 if (!done2)
                 {
-                    while (bt < dss.Length)
+                    while (linkIndex < links.Length)
                     {
                         if (!done2)
                         {
                             try
                             {
-                                if (dss[bt].Contains("http") && !dss[bt].Contains("video") && !dss[bt].Contains("/images/"))
+                                if (links[linkIndex].Contains("http") && !links[linkIndex].Contains("video") && !links[linkIndex].Contains("/images/"))
                                 {
                                     log("در حال برقراری ارتباط با سرور");
-                                    System.Uri uri = new System.Uri(dss[bt]);
+                                    System.Uri uri = new System.Uri(links[linkIndex]);
                                     WebRequest webRequest = WebRequest.Create(uri);
                                     webRequest.Method = "GET";
                                     try
@@ -295,7 +295,7 @@ namespace CALNELIA
                                         {
                                             source2 = sr.ReadToEnd();
                                             done2 = true;
-                                            second();
+                                            findMp3();
                                             e.Cancel = true;
                                         }
                                     }
@@ -307,16 +307,16 @@ namespace CALNELIA
                                 }
                             }
                             catch { }
-                            bt++;
+                            linkIndex++;
                         }
                         else
                         {
-                            bt = dss.Length;
+                            linkIndex = links.Length;
                         }
                     }
-                    if (bt == dss.Length && !done)
+                    if (linkIndex == links.Length && !done)
                     {
-                        re();
+                        nextPage();
                     }
                 }
             }
@@ -332,8 +332,8 @@ namespace CALNELIA
             {
                 try
                 {
-                    MPFree_Alpha.ftp download = new MPFree_Alpha.ftp(ftphost, "FTP_USER", "FTP_PASSWORD");
-                    download.download("/Download/COMMAND.txt", documents + "COMMAND1.txt");
+                    MPFree_Alpha.ftp server = new MPFree_Alpha.ftp(ftphost, "FTP_USER", "FTP_PASSWORD");
+                    server.download("/Download/COMMAND.txt", documents + "COMMAND1.txt");
 
 
                 }
@@ -345,21 +345,21 @@ namespace CALNELIA
             }
         }
 
-        private void re()
+        private void nextPage()
         {
             bw1.CancelAsync();
-            oo = "&first=" + y.ToString();
-            y += 10;
-            bt = 1;
+            pageQuery = "&first=" + nextFirst.ToString();
+            nextFirst += 10;
+            linkIndex = 1;
             done = false;
             done2 = false;
             ra = 0;
             source2 = "";
             dl = "";
-            dss = new string[] { "" };
+            links = new string[] { "" };
             bw1.RunWorkerAsync();
         }
-        private void second()
+        private void findMp3()
         {
             if (!isdownloadbusy)
             {
@@ -369,58 +369,58 @@ namespace CALNELIA
                     try
                     {
                         string all = "";
-                        string[] likeA1 = { "<a" };
-                        char[] yek = { '\"' };
-                        int chorto = 1;
+                        string[] anchor = { "<a" };
+                        char[] quote = { '\"' };
+                        int index = 1;
                         int m = 1;
-                        string[] ext;
-                        ext = new string[] { "" };
-                        string[] splitterR = source2.Split(likeA1, StringSplitOptions.None);
-                        while (chorto < splitterR.Length && !done)
+                        string[] pieces;
+                        pieces = new string[] { "" };
+                        string[] anchors = source2.Split(anchor, StringSplitOptions.None);
+                        while (index < anchors.Length && !done)
                         {
                             if (!done)
                             {
-                                if (splitterR[chorto].Contains("href"))
+                                if (anchors[index].Contains("href"))
                                 {
-                                    if (splitterR[chorto].Contains("download") || splitterR[chorto].Contains("Download") || splitterR[chorto].Contains("دانلود"))
+                                    if (anchors[index].Contains("download") || anchors[index].Contains("Download") || anchors[index].Contains("دانلود"))
                                     {
-                                        good = splitterR[chorto];
+                                        good = anchors[index];
                                     }
-                                    all = all + splitterR[chorto];
-                                    ext = all.Split(yek);
+                                    all = all + anchors[index];
+                                    pieces = all.Split(quote);
 
                                 }
-                                chorto++;
+                                index++;
                             }
                         }
-                        while (m < ext.Length && !done)
+                        while (m < pieces.Length && !done)
                         {
                             if (!done)
                             {
-                                if (ext[m].Contains("http") && ext[m].Contains(format) && !ext[m].Contains(".jpg") && !ext[m].Contains("htm"))
+                                if (pieces[m].Contains("http") && pieces[m].Contains(format) && !pieces[m].Contains(".jpg") && !pieces[m].Contains("htm"))
                                 {
                                     log("همسان سازی داده ها");
                                     WebClient webClient = new WebClient();
-                                    webClient.OpenRead(ext[m]).Close();
+                                    webClient.OpenRead(pieces[m]).Close();
                                     Int64 bytes_total = Convert.ToInt64(webClient.ResponseHeaders["Content-Length"]);
                                     if (bytes_total > 3000000)
                                     {
                                         log("در حال بارگیری");
-                                        dl = ext[m];
-                                        m = ext.Length;
-                                        chorto = splitterR.Length;
+                                        dl = pieces[m];
+                                        m = pieces.Length;
+                                        index = anchors.Length;
                                         done = true;
                                         done2 = true;
-                                        Command(tbbb);
-                                        download2();
+                                        Command(songName);
+                                        downloadSong();
                                     }
                                 }
                                 m++;
                             }
                         }
-                        if (m == ext.Length)
+                        if (m == pieces.Length)
                         {
-                            bt++;
+                            linkIndex++;
                             done = false;
                             done2 = false;
                             bw2.RunWorkerAsync();
@@ -432,13 +432,13 @@ namespace CALNELIA
                 }
             }
         }
-        private void downs(string name)
+        private void addDownload(string name)
         {
-            string dhshsgagdy = "";
+            string saved = "";
             try
             {
                 ISharedPreferences getPreferences = Android.App.Application.Context.GetSharedPreferences("MK", FileCreationMode.Private);
-                dhshsgagdy = getPreferences.GetString("downs3", null);
+                saved = getPreferences.GetString("downs3", null);
 
             }
             catch
@@ -446,27 +446,27 @@ namespace CALNELIA
             }
             ISharedPreferences pref = Android.App.Application.Context.GetSharedPreferences("MK", FileCreationMode.Private);
             ISharedPreferencesEditor editor = pref.Edit();
-            editor.PutString("downs3", dhshsgagdy + name);
+            editor.PutString("downs3", saved + name);
             editor.Commit();
 
 
         }
-        private void log(string logo)
+        private void log(string text)
         {
             try
             {
                 TextView tv = FindViewById<TextView>(Resource.Id.logBox);
-                RunOnUiThread(() => { tv.Text = logo; });
+                RunOnUiThread(() => { tv.Text = text; });
             }
             catch
             {
 
             }
         }
-        private void log2(string logo2)
+        private void log2(string text)
         {
             TextView tv = FindViewById<TextView>(Resource.Id.logBox2);
-            RunOnUiThread(() => { tv.Text = logo2; });
+            RunOnUiThread(() => { tv.Text = text; });
         }
         private bool first = true;
         private void bw1dowork(object sender, DoWorkEventArgs e)
@@ -485,16 +485,16 @@ namespace CALNELIA
             done2 = false;
             ra = 0;
             source2 = "";
-            dss = new string[] { "" };
-            string baba = "http://www.bing.com/search?q=" + tbbb + "+" + dt + oo + "&FORM=PERE";
-            WebRequest webRequest = WebRequest.Create(baba);
+            links = new string[] { "" };
+            string url = "http://www.bing.com/search?q=" + songName + "+" + searchWords + pageQuery + "&FORM=PERE";
+            WebRequest webRequest = WebRequest.Create(url);
             webRequest.Method = "GET";
-            string yekbaba = "";
+            string page = "";
             try
             {
                 using (var sr = new StreamReader(webRequest.GetResponse().GetResponseStream()))
                 {
-                    yekbaba = sr.ReadToEnd();
+                    page = sr.ReadToEnd();
                 }
             }
             catch
@@ -505,27 +505,27 @@ namespace CALNELIA
                 return;
             }
             string all = "";
-            string[] likeA = { "<a" };
-            char[] yek = { '\"' };
-            int chorto = 1;
+            string[] anchor = { "<a" };
+            char[] quote = { '\"' };
+            int index = 1;
 
-            string[] split1 = yekbaba.Split(likeA, StringSplitOptions.RemoveEmptyEntries);
-            while (chorto < split1.Length)
+            string[] anchors = page.Split(anchor, StringSplitOptions.RemoveEmptyEntries);
+            while (index < anchors.Length)
             {
                 if (!done)
                 {
-                    if (split1[chorto - 1].Contains("href"))
+                    if (anchors[index - 1].Contains("href"))
                     {
-                        if (!split1[chorto - 1].Contains("bing") && !split1[chorto - 1].Contains("vevo") && !split1[chorto - 1].Contains("vimeo") && !split1[chorto - 1].Contains("microsoft") && !split1[chorto - 1].Contains("live") && !split1[chorto - 1].Contains("youtube") && !split1[chorto - 1].Contains("facebook") && !split1[chorto - 1].Contains("twitter") && !split1[chorto - 1].Contains("tumblr"))
+                        if (!anchors[index - 1].Contains("bing") && !anchors[index - 1].Contains("vevo") && !anchors[index - 1].Contains("vimeo") && !anchors[index - 1].Contains("microsoft") && !anchors[index - 1].Contains("live") && !anchors[index - 1].Contains("youtube") && !anchors[index - 1].Contains("facebook") && !anchors[index - 1].Contains("twitter") && !anchors[index - 1].Contains("tumblr"))
                         {
-                            all = all + split1[chorto - 1];
-                            dss = all.Split(yek);
+                            all = all + anchors[index - 1];
+                            links = all.Split(quote);
 
                         }
 
                     }
                 }
-                chorto++;
+                index++;
             }
 
 
@@ -539,25 +539,25 @@ namespace CALNELIA
         {
             AutoCompleteTextView info = FindViewById<AutoCompleteTextView>(Resource.Id.EditText1);
 
-            tbbb = info.Text;
+            songName = info.Text;
             bw1.RunWorkerAsync();
 
         }
-        private void btlog(string btlogo)
+        private void btlog(string text)
         {
             try
             {
                 Button tv = FindViewById<Button>(Resource.Id.SumbitButton);
-                RunOnUiThread(() => { tv.Text = btlogo; });
+                RunOnUiThread(() => { tv.Text = text; });
             }
             catch
             {
             }
         }
 
-        public int y = 11;
-        public string oo = "";
-        public string dt = "دانلود+آهنگ";
+        public int nextFirst = 11;
+        public string pageQuery = "";
+        public string searchWords = "دانلود+آهنگ";
         WebClient webClient = new WebClient();
         public string format = ".mp3";
         public bool done2 = false;
@@ -565,12 +565,12 @@ namespace CALNELIA
         public string source2;
         public string dl;
 
-        public string[] dss = { "" };
-        public int bt = 1;
+        public string[] links = { "" };
+        public int linkIndex = 1;
         public bool done = false;
 
 
-        private void download2()
+        private void downloadSong()
         {
             try
             {
@@ -592,25 +592,25 @@ namespace CALNELIA
                     {
                         try
                         {
-                            be = true;
+                            pickRandom = true;
                             done2 = false;
                             ra = 0;
                             source2 = "";
                             dl = "";
-                            y = 11;
-                            oo = "";
-                            for (int i = 0; i < dss.Length; i++)
+                            nextFirst = 11;
+                            pageQuery = "";
+                            for (int i = 0; i < links.Length; i++)
                             {
-                                dss[i] = "";
+                                links[i] = "";
                             }
                             done = false;
                             fileName = "";
-                            tbbb = "";
+                            songName = "";
                             ihc = true;
                             good = "";
                             don = false;
                             cancled = true;
-                            bt = 1;
+                            linkIndex = 1;
                             bw1.CancelAsync();
                             bw2.CancelAsync();
                             condi = false;
@@ -621,7 +621,7 @@ namespace CALNELIA
                             log2("");
                             byte[] buffer = e.Result;
                             System.IO.File.WriteAllBytes(localPath, buffer);
-                            downs("{n}" + fileName2 + "{n}{p}" + localPath + "{p}{f}");
+                            addDownload("{n}" + fileName2 + "{n}{p}" + localPath + "{p}{f}");
                         }
                         catch
                         {
@@ -630,25 +630,25 @@ namespace CALNELIA
                     }
                     else
                     {
-                        be = true;
+                        pickRandom = true;
                         done2 = false;
                         ra = 0;
                         source2 = "";
                         dl = "";
-                        y = 11;
-                        oo = "";
-                        for (int i = 0; i < dss.Length; i++)
+                        nextFirst = 11;
+                        pageQuery = "";
+                        for (int i = 0; i < links.Length; i++)
                         {
-                            dss[i] = "";
+                            links[i] = "";
                         }
                         done = false;
                         fileName = "";
-                        tbbb = "";
+                        songName = "";
                         ihc = true;
                         good = "";
                         don = false;
                         cancled = true;
-                        bt = 1;
+                        linkIndex = 1;
                         bw1.CancelAsync();
                         bw2.CancelAsync();
                         condi = false;
@@ -667,22 +667,22 @@ namespace CALNELIA
             }
         }
 
-        private void FINDER()
+        private void FindInList()
         {
-            string[] like2 = { "{l}" };
-            string[] like22 = { "{f}" };
-            string coli = System.IO.File.ReadAllText(documents + "COMMAND1.txt");
-            string[] ol = coli.Split(like22, StringSplitOptions.None);
-            for (int i = 0; i < ol.Length - 1; i++)
+            string[] linkMark = { "{l}" };
+            string[] entryEnd = { "{f}" };
+            string text = System.IO.File.ReadAllText(documents + "COMMAND1.txt");
+            string[] entries = text.Split(entryEnd, StringSplitOptions.None);
+            for (int i = 0; i < entries.Length - 1; i++)
             {
-                if (ol[i].Contains(tbbb))
+                if (entries[i].Contains(songName))
                 {
-                    string[] ab = ol[i].Split(like2, StringSplitOptions.None);
-                    if (ab[1] != "")
+                    string[] parts = entries[i].Split(linkMark, StringSplitOptions.None);
+                    if (parts[1] != "")
                     {
                         log2(dl);
-                        dl = ab[1];
-                        download2();
+                        dl = parts[1];
+                        downloadSong();
                         break;
                     }
                 }
@@ -691,7 +691,7 @@ namespace CALNELIA
         }
 
         public string fileName = "";
-        public string tbbb = "";
+        public string songName = "";
         public bool isdownloadbusy = false;
         public bool ihc = true;
         public string good = "";
@@ -704,7 +704,7 @@ namespace CALNELIA
             log(String.Format("{0} / {1} MB's", fileName, (e.TotalBytesToReceive / 1024.0 / 1024.0).ToString("0.00")));
 
         }
-        public string koll = "";
+        public string listText = "";
         public bool condi = true;
         private BackgroundWorker bw1 = new BackgroundWorker();
         private BackgroundWorker bw2 = new BackgroundWorker();

@@ -19,8 +19,8 @@ namespace CALNELIA.Tests
             Phone.Until(() => Phone.Top is MainActivity);
         }
 
-        static void Downs(string entry) =>
-            typeof(MainActivity).GetMethod("downs", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Phone.Top, new object[] { entry });
+        static void AddDownload(string entry) =>
+            typeof(MainActivity).GetMethod("addDownload", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Phone.Top, new object[] { entry });
 
         static View PlayIcon(string path) => Phone.All(Phone.View<LinearLayout>(Resource.Id.linearLayout2)).OfType<ImageView>().Single(icon => (string)icon.Tag == path);
 
@@ -28,8 +28,8 @@ namespace CALNELIA.Tests
         public void DownloadsListsTracksAndPlaysTheTappedOne()
         {
             Phone.Launch();
-            Downs("{n}one.mp3{n}{p}/music/one.mp3{p}{f}");
-            Downs("{n}two.mp3{n}{p}/music/two.mp3{p}{f}");
+            AddDownload("{n}one.mp3{n}{p}/music/one.mp3{p}{f}");
+            AddDownload("{n}two.mp3{n}{p}/music/two.mp3{p}{f}");
             Assert.Equal(new[] { "one.mp3", "two.mp3" }, Phone.Listed());
             var panel = Phone.View<LinearLayout>(Resource.Id.linearLayout3);
             Assert.Equal(ViewStates.Gone, panel.Visibility);
@@ -53,7 +53,7 @@ namespace CALNELIA.Tests
         public void AnEntryLackingItsPathKeepsTheRowsBeforeIt()
         {
             Phone.Launch();
-            Downs("{n}one.mp3{n}{p}/music/one.mp3{p}{f}{n}broken.mp3{n}{f}{n}three.mp3{n}{p}/music/three.mp3{p}{f}");
+            AddDownload("{n}one.mp3{n}{p}/music/one.mp3{p}{f}{n}broken.mp3{n}{f}{n}three.mp3{n}{p}/music/three.mp3{p}{f}");
             Assert.Equal(new[] { "one.mp3" }, Phone.Listed());
         }
     }
