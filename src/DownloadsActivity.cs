@@ -29,17 +29,17 @@ namespace CALNELIA
 			// return null.
 			SetContentView (Resource.Layout.Downloads);
 
-			var Jam = FindViewById<ImageButton>(Resource.Id.imageButton1);
-			var Clo = FindViewById<ImageButton>(Resource.Id.imageButton2);
-			var Pl = FindViewById<LinearLayout>(Resource.Id.linearLayout3);
+			var back = FindViewById<ImageButton>(Resource.Id.imageButton1);
+			var close = FindViewById<ImageButton>(Resource.Id.imageButton2);
+			var panel = FindViewById<LinearLayout>(Resource.Id.linearLayout3);
 			// The player panel stays hidden until a track is tapped; StartPlayer shows it again.
-			Pl.Visibility = ViewStates.Gone;
-			Clo.Click += (object sender, EventArgs e) => {
-				Pl.Visibility = ViewStates.Gone;
+			panel.Visibility = ViewStates.Gone;
+			close.Click += (object sender, EventArgs e) => {
+				panel.Visibility = ViewStates.Gone;
 				player.Stop ();
 			};
 			// Stops any playback before this screen closes.
-			Jam.Click += (object sender, EventArgs e) => {
+			back.Click += (object sender, EventArgs e) => {
 				if (player == null)
 					player = new MediaPlayer ();
 				else
@@ -47,14 +47,14 @@ namespace CALNELIA
 				Finish ();
 
 			};
-			LOADGUI();
+			LoadDownloads();
 
 		}
 		
 		public void StartPlayer(string filePath)
 		{
-			var VA = FindViewById<LinearLayout>(Resource.Id.linearLayout3);
-			VA.Visibility = ViewStates.Visible;
+			var panel = FindViewById<LinearLayout>(Resource.Id.linearLayout3);
+			panel.Visibility = ViewStates.Visible;
 			// Reset returns a reused player to the idle state, where SetDataSource is accepted;
 			// Prepare blocks until the file is ready to start.
 			if (player == null) {
@@ -67,7 +67,7 @@ namespace CALNELIA
 				player.SetAudioStreamType (Android.Media.Stream.Music);
 				// When the track ends on its own, the panel hides.
 				player.Completion += delegate {
-					VA.Visibility = ViewStates.Gone;
+					panel.Visibility = ViewStates.Gone;
 				};
 			}
 			else
@@ -77,11 +77,11 @@ namespace CALNELIA
 				player.Prepare ();
 				player.Start ();
 				player.Completion += delegate {
-					VA.Visibility = ViewStates.Gone;
+					panel.Visibility = ViewStates.Gone;
 				};
 			}
 		}
-		public void LOADGUI()
+		public void LoadDownloads()
 		{					
 			try
 			{						
@@ -89,57 +89,57 @@ namespace CALNELIA
 				// Saved tracks are one string of entries, each ending in "{f}", so the last split
 				// piece is empty and the loop skips it. If nothing is stored, Split throws on null
 				// and the list stays empty.
-				string downsget = prefs.GetString("downs3", null);
-				string[] sepd = {"{f}"};
-				string[] D = downsget.Split (sepd, StringSplitOptions.None);
-				for (int d = 0; d < D.Length-1; d++)
+				string saved = prefs.GetString("downs3", null);
+				string[] entryEnd = {"{f}"};
+				string[] entries = saved.Split (entryEnd, StringSplitOptions.None);
+				for (int d = 0; d < entries.Length-1; d++)
 				{
-					string[] sepdn = {"{n}"};
-					string[] sepdp = {"{p}"};
-					var DOW = FindViewById<LinearLayout>(Resource.Id.linearLayout2);
-					LinearLayout.LayoutParams parms = new LinearLayout.LayoutParams (LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
-					LinearLayout n1 = new LinearLayout (this);
-					n1.SetBackgroundColor (Color.Yellow);
-					DOW.AddView (n1, parms);		
+					string[] nameMark = {"{n}"};
+					string[] pathMark = {"{p}"};
+					var list = FindViewById<LinearLayout>(Resource.Id.linearLayout2);
+					LinearLayout.LayoutParams rowParams = new LinearLayout.LayoutParams (LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
+					LinearLayout row = new LinearLayout (this);
+					row.SetBackgroundColor (Color.Yellow);
+					list.AddView (row, rowParams);		
 					// Index 1 of each split is the track name after "{n}" and the file path after
 					// "{p}". An entry lacking either throws, and the rows already added stay.
-					string[] DNP = D [d].Split (sepdn, StringSplitOptions.None);
-					string[] PD = D [d].Split (sepdp, StringSplitOptions.None);
-					LinearLayout n11 = new LinearLayout (this);
-					n11.SetBackgroundColor (Color.Yellow);
-					n11.Orientation = Orientation.Horizontal;
-					n11.SetGravity (GravityFlags.Left);
-					LinearLayout.LayoutParams params3 = new LinearLayout.LayoutParams (LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent);
-					n1.AddView (n11, params3);
-					ImageView IMG = new ImageView(this);
+					string[] nameParts = entries [d].Split (nameMark, StringSplitOptions.None);
+					string[] pathParts = entries [d].Split (pathMark, StringSplitOptions.None);
+					LinearLayout line = new LinearLayout (this);
+					line.SetBackgroundColor (Color.Yellow);
+					line.Orientation = Orientation.Horizontal;
+					line.SetGravity (GravityFlags.Left);
+					LinearLayout.LayoutParams lineParams = new LinearLayout.LayoutParams (LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent);
+					row.AddView (line, lineParams);
+					ImageView play = new ImageView(this);
 					// The path rides on the tag so the click handler plays this row's file.
-					IMG.Tag = PD[1];
-					IMG.Click+= delegate {
-							StartPlayer(IMG.Tag.ToString());
-							var Nq = FindViewById<TextView>(Resource.Id.textView2);
-							Nq.Text = DNP[1];
+					play.Tag = pathParts[1];
+					play.Click+= delegate {
+							StartPlayer(play.Tag.ToString());
+							var playing = FindViewById<TextView>(Resource.Id.textView2);
+							playing.Text = nameParts[1];
 					};
 					try
 					{
-						IMG.SetImageResource(Android.Resource.Drawable.IcMediaPlay);
+						play.SetImageResource(Android.Resource.Drawable.IcMediaPlay);
 					}
 					catch
 					{
 					}
-					LinearLayout.LayoutParams p = new LinearLayout.LayoutParams (50,50);
-					p.SetMargins (10, 10, 10, 10);
-					n11.AddView (IMG,p);
-					TextView TV = new TextView(this);
-					TV.Text = DNP[1];
-					TV.SetTextColor (Color.Black);
-					LinearLayout.LayoutParams p1 = new LinearLayout.LayoutParams (LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent);
-					p1.SetMargins (10, 10, 10, 10);
-					n11.AddView (TV,p1);
+					LinearLayout.LayoutParams iconParams = new LinearLayout.LayoutParams (50,50);
+					iconParams.SetMargins (10, 10, 10, 10);
+					line.AddView (play,iconParams);
+					TextView title = new TextView(this);
+					title.Text = nameParts[1];
+					title.SetTextColor (Color.Black);
+					LinearLayout.LayoutParams titleParams = new LinearLayout.LayoutParams (LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent);
+					titleParams.SetMargins (10, 10, 10, 10);
+					line.AddView (title,titleParams);
 					// A 10-pixel transparent strip separates rows.
-					LinearLayout.LayoutParams parms1 = new LinearLayout.LayoutParams (LinearLayout.LayoutParams.MatchParent, 10);
-					LinearLayout n2 = new LinearLayout (this);
-					n2.SetBackgroundColor (Color.Transparent);
-					DOW.AddView (n2, parms1);	
+					LinearLayout.LayoutParams gapParams = new LinearLayout.LayoutParams (LinearLayout.LayoutParams.MatchParent, 10);
+					LinearLayout gap = new LinearLayout (this);
+					gap.SetBackgroundColor (Color.Transparent);
+					list.AddView (gap, gapParams);	
 				}
 			}
 			catch

@@ -23,10 +23,10 @@ namespace CALNELIA
 			base.OnCreate (savedInstanceState);
 
 			SetContentView (Resource.Layout.Intro);
-			var Dow = FindViewById<ImageButton>(Resource.Id.imageButton1);
+			var back = FindViewById<ImageButton>(Resource.Id.imageButton1);
 			// The button only finishes this activity, so whichever screen started the intro shows
 			// again.
-			Dow.Click += (object sender, EventArgs e) => {
+			back.Click += (object sender, EventArgs e) => {
 				Finish ();
 			};
 
